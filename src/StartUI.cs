@@ -83,7 +83,7 @@ public class StartUI : MonoBehaviour {
 
 	public void DoCreditedRating()
 	{
-		// The saved flag, set in DoRating, keeps the 2500-credit reward from being granted twice.
+		// The flag, set and saved in DoRating, keeps the 2500-credit reward from being granted twice.
 		if(doneCreditRating == false)
 		{
 			GameVars.Credits += 2500;
@@ -97,6 +97,7 @@ public class StartUI : MonoBehaviour {
 	public void DoRating()
 	{
 		//save flag to say they have rated the game
+		doneCreditRating = true;
 		PlayerPrefsX.SetBool("DoneCreditRating", true);
 		// A dimmed image marks the game as rated, the same way Awake shows it on later launches.
 		RateImage.color = new Color (1f, 1f, 1f, .1f);

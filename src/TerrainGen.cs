@@ -112,14 +112,13 @@ public class TerrainGen : MonoBehaviour
         else
         {
             List<TerrainType> terrainTypes = Enum.GetValues(typeof(TerrainType)).OfType<TerrainType>().ToList();
-            // Excluding the previous type forces a change each batch. The first batch does not set
-            // lastTerrain, so the second batch excludes its default, Rocks.
+            // Excluding the previous type forces a change each batch, the first batch's type included.
             terrainTypes.Remove(lastTerrain); //remove last so culture change
             
             terrainType = terrainTypes[UnityEngine.Random.Range(0, terrainTypes.Count)];
-            lastTerrain = terrainType;
         }
 
+        lastTerrain = terrainType;
         shownFirstTerrain = true;
 
         // The integer Range excludes the max. For example, Min 3 and Max 6 give 3 to 5 blocks, and
