@@ -367,16 +367,16 @@ namespace UnityEngine
             go.transform.parentTransform?.children.Remove(go.transform);
         }
 
-        internal static void Destroy(Component c, bool disable = true)
+        internal static void Destroy(Component c, bool alone = true)
         {
             if (c.destroyed) return;
             if (c is Behaviour b && b.awoken)
             {
-                if (disable && b.enabled && c.gameObject.activeInHierarchy) b.Call("OnDisable");
+                if (alone && b.enabled && c.gameObject.activeInHierarchy) b.Call("OnDisable");
                 b.Call("OnDestroy");
             }
             c.destroyed = true;
-            if (disable) c.gameObject.components.Remove(c);
+            if (alone) c.gameObject.components.Remove(c);
         }
 
         /// <summary>Copies the object with its children and components; fields that point into the copied
