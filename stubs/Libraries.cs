@@ -34,18 +34,18 @@ public class LTDescr : MonoBehaviour
 
 public static class LeanTween
 {
-    static LTDescr Add(GameObject go, float time, Func<LTDescr, Action<float>> apply)
+    static LTDescr Add(GameObject go, float time, Action<float> apply)
     {
         var tween = go.AddComponent<LTDescr>();
         tween.duration = time;
-        tween.apply = apply(tween);
+        tween.apply = apply;
         return tween;
     }
 
     static LTDescr Move(GameObject go, Vector3 to, float time, Func<Transform, Vector3> get, Action<Transform, Vector3> set)
     {
         Vector3 from = get(go.transform);
-        return Add(go, time, _ => p => set(go.transform, from + (to - from) * p));
+        return Add(go, time, p => set(go.transform, from + (to - from) * p));
     }
 
     public static LTDescr moveLocal(GameObject go, Vector3 to, float time) => Move(go, to, time, t => t.localPosition, (t, v) => t.localPosition = v);
@@ -63,7 +63,12 @@ public static class LeanTween
         return rotateLocal(go, new Vector3(at.x, to, at.z), time);
     }
 
-    public static LTDescr value(GameObject go, float from, float to, float time) => Add(go, time, tween => p => tween.Value(from, to, p));
+    public static LTDescr value(GameObject go, float from, float to, float time)
+    {
+        var tween = Add(go, time, null);
+        tween.apply = p => tween.Value(from, to, p);
+        return tween;
+    }
 }
 
 namespace PathologicalGames
