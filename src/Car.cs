@@ -11,7 +11,7 @@ public class Car : MonoBehaviour {
 	private float minSpeed;
 
 	// Use this for initialization
-	void Start () {
+	void OnEnable () {
 		Speed = Random.Range (CarPool.Instance.MinCarSpeed, CarPool.Instance.MaxCarSpeed);
 		brakeLights = transform.FindChildByName ("BrakeLights").gameObject;
 		BrakeLightsOff ();

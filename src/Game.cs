@@ -54,6 +54,8 @@ public class Game : MonoBehaviour
 
     private Drive currentDrive;
 
+    private bool crashed;
+
     // Singleton
     public static Game Instance;
 
@@ -109,8 +111,9 @@ public class Game : MonoBehaviour
 
     public void CarCrash()
     {
-        if (!Instance.TestMode)
+        if (!Instance.TestMode && !crashed)
         {
+            crashed = true;
             CarCrashAudio.Play();
             CrashCameraShake.enabled = true;
             InterstitialsAds.Instance.ShowAd();

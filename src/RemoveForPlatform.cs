@@ -12,8 +12,9 @@ public class RemoveForPlatform : MonoBehaviour
 
     void Start()
     {
-        // Only the Android setting destroys the object. IOS leaves it in place.
-        if (RemoveOnPlatform == PlatformTypes.Android)
+        // The object is destroyed only when the game runs on the platform set.
+        if ((RemoveOnPlatform == PlatformTypes.Android && Application.platform == RuntimePlatform.Android)
+            || (RemoveOnPlatform == PlatformTypes.IOS && Application.platform == RuntimePlatform.IPhonePlayer))
         {
             GameObject.Destroy(this.gameObject);
         }

@@ -86,9 +86,9 @@ public class TerrainGen : MonoBehaviour
         terrainLeft.parent = terrainParent;
         terrainLeft.localPosition = new Vector3(TerrainOffsetLeft, 0f, 0f);
        
-        terrainLeft.localScale = new Vector3(Mathf.Abs(terrainRight.localScale.x),
-                                           Mathf.Abs(terrainRight.localScale.y),
-                                           Mathf.Abs(terrainRight.localScale.z));
+        terrainLeft.localScale = new Vector3(Mathf.Abs(terrainLeft.localScale.x),
+                                           Mathf.Abs(terrainLeft.localScale.y),
+                                           Mathf.Abs(terrainLeft.localScale.z));
 
         terrainRight.parent = terrainParent;
         terrainRight.localPosition = new Vector3(TerrainOffsetRight, 0f, 0f);
@@ -114,6 +114,7 @@ public class TerrainGen : MonoBehaviour
             List<TerrainType> terrainTypes = Enum.GetValues(typeof(TerrainType)).OfType<TerrainType>().ToList();
             // Excluding the previous type forces a change each batch, the first batch's type included.
             terrainTypes.Remove(lastTerrain); //remove last so culture change
+            terrainTypes.RemoveAll(t => IndexedTerrains[t].Count == 0);
             
             terrainType = terrainTypes[UnityEngine.Random.Range(0, terrainTypes.Count)];
         }

@@ -93,8 +93,12 @@ namespace UnityEngine
         public static void DeleteAll() { values.Clear(); Save(); }
     }
 
+    public enum RuntimePlatform { Android, IPhonePlayer }
+
     public static class Application
     {
+        /// <summary>The host plays the Android build; a test may set another platform.</summary>
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static string loadedLevelName { get; internal set; }
         public static void LoadLevel(string name) => SceneManager.LoadScene(name);
         public static void LoadLevelAsync(string name) => SceneManager.LoadScene(name);

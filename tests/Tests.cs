@@ -24,6 +24,7 @@ public class Jobs
         GameVars.SelectedCarNum = 0;
         Random.InitState(7);
         Input.acceleration = Vector3.zero;
+        Application.platform = RuntimePlatform.Android;
         Host.RealTime = false;
         Scenes.Register();
     }
@@ -327,8 +328,11 @@ public class Jobs
         ToGame();
         for (int game = 0; game < 10; game++)
         {
-            Play("Game.RestartGame", "wait 0.02");
+            Play("Game.RestartGame");
             var terrain = Live<TerrainGen>();
+            // Every other game a type has no prefabs, and it is never picked.
+            if (game % 2 == 1) terrain.TerrainBlockPrefabs = terrain.TerrainBlockPrefabs.Where(b => b.Type != TerrainGen.TerrainType.Countyside).ToArray();
+            Play("wait 0.02");
             terrain.FirstTerrainTypes = new[] { TerrainGen.TerrainType.City };
             terrain.MinTerrainBlockLength = terrain.MaxTerrainBlockLength = 1;
             var road = new GameObject("road").transform;
@@ -455,6 +459,8 @@ public class Jobs
         Assert.Equal("0", Text("SpeedText"));
         Play("wait 1");
         Assert.Equal(Vector3.zero, camera.localPosition);
+        // A second crash collider touched after the crash banks nothing more.
+        Assert.DoesNotContain("interstitial", Play("enter CrashSensor CrashCollider", "wait 1"));
         Assert.Equal("Score : 10", Text("GameEndScoreText"));
         Assert.Equal("Credits : 510C", Text("GameEndCreditsText"));
         Assert.Equal(510, PlayerPrefs.GetInt("CreditsKey"));
@@ -518,6 +524,10 @@ public class Jobs
         var physics = new GameObject("physics").AddComponent<PhysicsTest>();
         Play("wait 0.1");
         Assert.Equal(0.05f, physics.transform.localPosition.z, 3);
+
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        Launch();
+        Assert.True(Active("RateUsIOSButton"));
     }
 
     [Fact]
