@@ -50,7 +50,7 @@ public class Game : MonoBehaviour
     // Internal vars
     private SoundController SoundController;
 
-    private Queue damageTextQueue = new Queue();
+    private Queue scoreTextQueue = new Queue();
 
     private Drive currentDrive;
 
@@ -126,7 +126,7 @@ public class Game : MonoBehaviour
         CarPassAudio.Play();
         TotalScore += ScorePerPass;
         ScoreText.text = string.Format("{0}", TotalScore);
-        damageTextQueue.Enqueue(string.Format("+{0}", ScorePerPass));
+        scoreTextQueue.Enqueue(string.Format("+{0}", ScorePerPass));
     }
 
 
@@ -195,13 +195,13 @@ public class Game : MonoBehaviour
 
     private void ShowScore()
     {
-        if (damageTextQueue.Count > 0)
+        if (scoreTextQueue.Count > 0)
         {
             GameObject textgo = Instantiate(ScoreTextPrefab);
             textgo.transform.parent = ScoreTextParent.transform;
             textgo.transform.localPosition = Vector3.zero;
 
-            string newText = (string) damageTextQueue.Dequeue();
+            string newText = (string) scoreTextQueue.Dequeue();
             textgo.GetComponentInChildren<Text>().text = newText;
 
             LeanTween.moveLocalY(textgo, 300, 2).setOnComplete(() => { Destroy(textgo); });
