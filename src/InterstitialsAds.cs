@@ -17,7 +17,7 @@ public class InterstitialsAds : MonoBehaviour {
 		if (!GoogleMobileAd.IsInited) {
 			GoogleMobileAd.Init();		
 		}
-		GoogleMobileAd.OnInterstitialLoaded += OnInterstisialsLoaded;
+		GoogleMobileAd.OnInterstitialLoaded += OnInterstitialsLoaded;
 		RequestAd();
 	}
 
@@ -58,13 +58,13 @@ public class InterstitialsAds : MonoBehaviour {
 		Invoke ("ShowAd", delay);
 	}
 
-	void OnInterstisialsLoaded()
+	void OnInterstitialsLoaded()
 	{
 		Debug.Log ("Interstitial Ad Ready");
 	}
 
 	void OnDisable()
 	{
-		GoogleMobileAd.OnInterstitialLoaded -= OnInterstisialsLoaded;
+		GoogleMobileAd.OnInterstitialLoaded -= OnInterstitialsLoaded;
 	}
 }
